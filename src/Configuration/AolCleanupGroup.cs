@@ -1,0 +1,34 @@
+using System;
+using System.Xml.Serialization;
+using PrivacyGuard.Services;
+
+namespace PrivacyGuard.Configuration {
+	/// <summary>
+	/// Summary description for AolCleanupGroup.
+	/// </summary>
+    [Serializable()]
+    public class AolCleanupGroup : ProfileCleanupGroup
+    {
+        public AolCleanupGroup()
+            : base()
+        {
+        }
+        public override void CreateItems()
+        {
+            UserProfile[] profiles = GetProfiles();
+            this.Items.Clear();
+            foreach (UserProfile profile in profiles)
+            {
+                AolLogsCleanupItem bin = new AolLogsCleanupItem();
+                bin.IsDynamic = true;
+                bin.Parent = this;
+                bin.Profile = profile;
+                this.Items.Add(bin);
+            }
+        }
+        public override UserProfile[] GetProfiles()
+        {
+            return CleanupHelper.GetAolProfiles();
+        }
+    }
+}

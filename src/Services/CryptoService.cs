@@ -1,0 +1,58 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+using System.IO;
+using System.Resources;
+
+namespace PrivacyGuard.Services
+{
+    public class CryptoService
+    {
+        /// <summary>
+        /// Decrypts the string with the given encryption key.
+        /// </summary>
+        /// <param name="stringToDecrypt">String which you want to decrypt.</param>
+        /// <param name="encryptionKey">Encryption key to decrypt.</param>
+        /// <returns>Decrypted string.</returns>
+        public static string Decrypt(string stringToDecrypt, string encryptionKey)
+        {
+            byte[] key = { 0, 0, 0, 0, 0, 0, 0, 0 };
+
+            byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptionKey.Substring(0,8));
+            byte[] inputByteArray2 = Base32.FromBase32String(stringToDecrypt);
+
+            DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+
+            MemoryStream ms = new MemoryStream();
+            CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(inputByteArray, key), CryptoStreamMode.Write);
+            cs.Write(inputByteArray2, 0, inputByteArray2.Length);
+            cs.FlushFinalBlock();
+
+            Encoding encoding = Encoding.UTF8;
+            return encoding.GetString(ms.ToArray());
+        }
+
+        /// <summary>
+        /// Encrypts the string with the specified key.
+        /// </summary>
+        /// <param name="stringToEncrypt">String to encrypt.</param>
+        /// <param name="encryptionKey">Encryption key.</param>
+        /// <returns>Encrypted string.</returns>
+        public static string Encrypt(string stringToEncrypt, string encryptionKey)
+        {
+            byte[] key = { 0, 0, 0, 0, 0, 0, 0, 0 };
+
+            byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptionKey.Substring(0,8));
+            byte[] inputByteArray2 = Encoding.UTF8.GetBytes(stringToEncrypt);
+
+            DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+            MemoryStream ms = new MemoryStream();
+
+            CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(inputByteArray, key), CryptoStreamMode.Write);
+            cs.Write(inputByteArray2, 0, inputByteArray2.Length);
+            cs.FlushFinalBlock();
+
+            return Base32.ToBase32String(ms.ToArray());
+        }
+    }
+}

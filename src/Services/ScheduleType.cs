@@ -1,0 +1,14 @@
+namespace PrivacyGuard.Services
+{
+    public enum ScheduleType
+    {
+        MINUTE,
+        HOURLY, 
+        DAILY,
+        WEEKLY,
+        MONTHLY,
+        ONCE,   
+        ONSTART,
+        ONLOGON
+    }
+}
