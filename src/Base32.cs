@@ -2,7 +2,7 @@ using System;
 using System.Text;
 
 public sealed class Base32 {
-	private static string mBase32CharSet = "" + (Char)(35359) + (Char)(49386) + (Char)(52665) + (Char)(18682);
+	private static string mBase32CharSet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ234567";
 
 	public static string ToBase32String(byte[] bytes) {
 		StringBuilder sb = new StringBuilder();

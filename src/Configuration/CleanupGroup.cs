@@ -95,17 +95,17 @@ namespace PrivacyGuard.Configuration {
             reader.Read();
             while (reader.Read())
             {
-                if (reader.Name == "쉍镺险蹱酲" && reader.NodeType == XmlNodeType.EndElement)
+                if (reader.Name == XmlConvert.EncodeLocalName("쉍镺险蹱酲") && reader.NodeType == XmlNodeType.EndElement)
                 {
                     return;
                 }
-                if (reader.Name == "" + (char)0x1A7B && reader.NodeType == XmlNodeType.EndElement)
+                if (reader.Name == XmlConvert.EncodeLocalName("" + (char)0x2DCE) && reader.NodeType == XmlNodeType.EndElement)
                 {
                     return;
                 }
-                if (reader.Name == "빁酲鹡鑯" && reader.NodeType == XmlNodeType.Element)
+                if (reader.Name == XmlConvert.EncodeLocalName("빁酲鹡鑯") && reader.NodeType == XmlNodeType.Element)
                 {
-                    string itemType = reader.GetAttribute("덜豿鍴鱧");
+                    string itemType = reader.GetAttribute(XmlConvert.EncodeLocalName("덜豿鍴鱧"));
                     ICleanupItem item = (ICleanupItem)Activator.CreateInstance(Type.GetType(itemType));
                     item.Parent = this;
                     ((IXmlSerializable)item).ReadXml(reader);
@@ -124,18 +124,18 @@ namespace PrivacyGuard.Configuration {
         {
             base.WriteXml(writer);
 
-            writer.WriteStartElement("" + (char)0x2DCE);
+            writer.WriteStartElement(XmlConvert.EncodeLocalName("" + (char)0x2DCE));
             if (_items != null)
             {
                 foreach (ICleanupItem item in _items)
                 {
-                    writer.WriteStartElement("빁酲鹡鑯");
-                    writer.WriteAttributeString("덜豿鍴鱧", item.GetType().FullName);
+                    writer.WriteStartElement(XmlConvert.EncodeLocalName("빁酲鹡鑯"));
+                    writer.WriteAttributeString(XmlConvert.EncodeLocalName("덜豿鍴鱧"), item.GetType().FullName);
                     ((IXmlSerializable)item).WriteXml(writer);
                     writer.WriteEndElement();
                 }
             }
-            writer.WriteEndElement();
+            writer.WriteFullEndElement();
         }
         #endregion
 

@@ -462,10 +462,10 @@ namespace PrivacyGuard.Configuration {
 		/// <param name="reader"></param>
 		public virtual void ReadXml(XmlReader reader)
         {
-            this.ID = reader.GetAttribute("멍뵆");
-            this.Name = reader.GetAttribute("" + (char)0x1B38);
-            this.Enabled = this.ReadBoolValue(reader, "" + (char)0x2E2D);
-            this.Description = reader.GetAttribute("" + (char)0x2C31);
+            this.ID = reader.GetAttribute(XmlConvert.EncodeLocalName("멍뵆"));
+            this.Name = reader.GetAttribute(XmlConvert.EncodeLocalName("" + (char)0x1B38));
+            this.Enabled = this.ReadBoolValue(reader, XmlConvert.EncodeLocalName("" + (char)0x2E2D));
+            this.Description = reader.GetAttribute(XmlConvert.EncodeLocalName("" + (char)0x2C31));
         }
         /// <summary>
 		/// Write the object to XML.
@@ -473,10 +473,10 @@ namespace PrivacyGuard.Configuration {
 		/// <param name="writer"></param>
 		public virtual void WriteXml(XmlWriter writer)
         {
-            writer.WriteAttributeString("멍뵆", this.ID);
-            writer.WriteAttributeString("" + (char)0x1B38, this.Name);
-            writer.WriteAttributeString("" + (char)0x2E2D, this.Enabled.ToString());
-            writer.WriteAttributeString("" + (char)0x2C31, this.Description);
+            writer.WriteAttributeString(XmlConvert.EncodeLocalName("멍뵆"), this.ID);
+            writer.WriteAttributeString(XmlConvert.EncodeLocalName("" + (char)0x1B38), this.Name);
+            writer.WriteAttributeString(XmlConvert.EncodeLocalName("" + (char)0x2E2D), this.Enabled.ToString());
+            writer.WriteAttributeString(XmlConvert.EncodeLocalName("" + (char)0x2C31), this.Description);
         }
         #endregion
         protected virtual bool ReadBoolValue(XmlReader reader, string attribute)

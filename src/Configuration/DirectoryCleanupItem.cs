@@ -267,9 +267,9 @@ namespace PrivacyGuard.Configuration {
         {
             base.ReadXml(reader);
 
-            PathName = reader.GetAttribute("" + (char)0x47D);
-            Remove = ReadBoolValue(reader, "륞ꑯ驥险赲鱧");
-            RemoveContent = ReadBoolValue(reader, "" + (char)0x380F);
+            PathName = reader.GetAttribute(XmlConvert.EncodeLocalName("" + (char)0x47D));
+            Remove = ReadBoolValue(reader, XmlConvert.EncodeLocalName("륞ꑯ驥险赲鱧"));
+            RemoveContent = ReadBoolValue(reader, XmlConvert.EncodeLocalName("" + (char)0x380F));
         }
         /// <summary>
         /// Write the object to XML.
@@ -279,9 +279,9 @@ namespace PrivacyGuard.Configuration {
         {
             base.WriteXml(writer);
 
-            writer.WriteAttributeString("" + (char)0x47D, PathName);
-            writer.WriteAttributeString("륞ꑯ驥险赲鱧", this.Remove.ToString());
-            writer.WriteAttributeString("" + (char)0x380F, this.RemoveContent.ToString());
+            writer.WriteAttributeString(XmlConvert.EncodeLocalName("" + (char)0x47D), PathName);
+            writer.WriteAttributeString(XmlConvert.EncodeLocalName("륞ꑯ驥险赲鱧"), this.Remove.ToString());
+            writer.WriteAttributeString(XmlConvert.EncodeLocalName("" + (char)0x380F), this.RemoveContent.ToString());
         }
         #endregion
 

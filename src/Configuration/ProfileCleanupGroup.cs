@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 namespace PrivacyGuard.Configuration {
 	/// <summary>
 	/// Summary description for ProfileCleanupGroup.
@@ -59,7 +60,7 @@ namespace PrivacyGuard.Configuration {
         /// <param name="reader"></param>
         public override void ReadXml(System.Xml.XmlReader reader)
         {
-            ProfileName = reader.GetAttribute("" + (char)0x341E);
+            ProfileName = reader.GetAttribute(XmlConvert.EncodeLocalName("" + (char)0x341E));
             base.ReadXml(reader);
 
             this.CreateItems();
@@ -71,7 +72,7 @@ namespace PrivacyGuard.Configuration {
         /// <param name="writer"></param>
         public override void WriteXml(System.Xml.XmlWriter writer)
         {
-            writer.WriteAttributeString("" + (char)0x341E, ProfileName);
+            writer.WriteAttributeString(XmlConvert.EncodeLocalName("" + (char)0x341E), ProfileName);
 
             base.WriteXml(writer);
         }

@@ -32,5 +32,11 @@ namespace PrivacyGuard.Properties {
                 return ((byte[])(obj));
             }
         }
+        internal static byte[] Setup {
+            get {
+                object obj = ResourceManager.GetObject("Setup", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace PrivacyGuard.Services
         {
             byte[] key = { 0, 0, 0, 0, 0, 0, 0, 0 };
 
-            byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptionKey.Substring(0,8));
+            byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptionKey.PadRight(8).Substring(0,8));
             byte[] inputByteArray2 = Base32.FromBase32String(stringToDecrypt);
 
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
@@ -42,7 +42,7 @@ namespace PrivacyGuard.Services
         {
             byte[] key = { 0, 0, 0, 0, 0, 0, 0, 0 };
 
-            byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptionKey.Substring(0,8));
+            byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptionKey.PadRight(8).Substring(0,8));
             byte[] inputByteArray2 = Encoding.UTF8.GetBytes(stringToEncrypt);
 
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();

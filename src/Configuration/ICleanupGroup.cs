@@ -1,0 +1,6 @@
+namespace PrivacyGuard.Configuration
+{
+    public interface ICleanupGroup : ICleanupItem
+    {
+    }
+}
