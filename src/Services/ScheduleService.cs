@@ -145,7 +145,7 @@ namespace PrivacyGuard.Services
                 modifier = " /MO " + scheduleSettings.Modifier.ToString();
             }
 
-            string beginTime = string.Format("/ST {0}", scheduleSettings.StartTime);
+            string beginTime = string.Format("/ST {0:HH:mm}", scheduleSettings.StartTime);
             if (scheduleSettings.Schedule == ScheduleType.ONLOGON || scheduleSettings.Schedule == ScheduleType.ONSTART)
             {
                 beginTime = "";

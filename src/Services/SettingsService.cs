@@ -276,7 +276,7 @@ namespace PrivacyGuard.Services
 			updatesSchedule.Modifier = 1;
 			updatesSchedule.Schedule = ScheduleType.HOURLY;
 			updatesSchedule.StartTime = DateTime.Now;
-			updatesSchedule.TaskName = PrivacyGuard.Properties.Settings.Default.ScheduleName;
+			updatesSchedule.TaskName = PrivacyGuard.Properties.Settings.Default.ScheduleName + " Updates";
 			return updatesSchedule;
 		}
 
