@@ -73,7 +73,7 @@ namespace PrivacyGuard.Tests
             Assert.Equal(2, browsers.Items.Count);
             Assert.Equal("Nested group", browsers.Items["nested"].Description);
             Assert.Equal("/tmp/inner", ((DirectoryCleanupItem)browsers.Items["nested"].Items["inner"]).PathName);
-            Assert.Equal(1, browsers.Items["nested"].Items.Count);
+            Assert.Single(browsers.Items["nested"].Items);
             DirectoryCleanupItem readAfter = (DirectoryCleanupItem)browsers.Items[1];
             Assert.Equal("after", readAfter.ID);
             Assert.Equal("After", readAfter.Name);
