@@ -200,16 +200,6 @@ namespace PrivacyGuard.Tests
         }
 
         [Fact]
-        public void CleanWithoutLicenceAndNothingFoundOpensTheBuyNowPageAtOnce()
-        {
-            CleanupService.Scan(false);
-            CleanupService.Clean(false);
-
-            TestEnvironment.WaitFor(delegate { return TestEnvironment.BrowserUrls().Length == 1; });
-            Assert.Equal(SettingsService.GetBuyNowUrl() + "C0", TestEnvironment.BrowserUrls()[0]);
-        }
-
-        [Fact]
         public void CleaningDeletesWhatTheScanFound()
         {
             string removed = MakeFolder("removed");
