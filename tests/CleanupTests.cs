@@ -32,13 +32,12 @@ namespace PrivacyGuard.Tests
             return folder;
         }
 
-        private static DirectoryCleanupItem AddFolder(string section, string path)
+        private static void AddFolder(string section, string path)
         {
             DirectoryCleanupItem item = new DirectoryCleanupItem();
             item.ID = path;
             item.PathName = path;
             SettingsService.Cached.Cleanup.Items[section].Items.Add(item);
-            return item;
         }
 
         private static DirectoryCleanupItem ScannedFolder(CleanupSettings tree, string section, int index)

@@ -15,12 +15,6 @@ namespace PrivacyGuard.Tests
             TestEnvironment.Fresh();
         }
 
-        private static void ClearCache()
-        {
-            TestEnvironment.SetStatic(typeof(SettingsService), "_appliedSettings", null);
-            TestEnvironment.SetStatic(typeof(SettingsService), "_cachedSettings", null);
-        }
-
         [Fact]
         public void FirstRunWritesTheStockFileAndTheSchedulePresets()
         {
@@ -66,7 +60,7 @@ namespace PrivacyGuard.Tests
             ((AolCleanupGroup)SettingsService.Cached.Cleanup.Items[SectionNames.Messengers].Items[0]).ProfileName = "buddy";
             SettingsService.Apply();
             SettingsService.Save();
-            ClearCache();
+            TestEnvironment.ClearSettingsCache();
 
             CleanupSettings read = SettingsService.Settings.Cleanup;
             browsers = read.Items[SectionNames.Browsers];

@@ -45,10 +45,16 @@ namespace PrivacyGuard.Tests
                 Environment.SetEnvironmentVariable("PATH", stubs + Path.PathSeparator + path);
             }
 
-            SetStatic(typeof(SettingsService), "_appliedSettings", null);
-            SetStatic(typeof(SettingsService), "_cachedSettings", null);
+            ClearSettingsCache();
             SetStatic(typeof(CleanupService), "cleanupSettings", null);
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.REGISTRATIONKEYNAME, false);
+        }
+
+        /// <summary>Makes SettingsService read its file again, as a new process would.</summary>
+        public static void ClearSettingsCache()
+        {
+            SetStatic(typeof(SettingsService), "_appliedSettings", null);
+            SetStatic(typeof(SettingsService), "_cachedSettings", null);
         }
 
         public static void SetStatic(Type type, string name, object value)
