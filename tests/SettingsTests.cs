@@ -78,6 +78,9 @@ namespace PrivacyGuard.Tests
             Assert.Equal(SectionNames.Messengers, read.Items[4].ID);
             Assert.Equal(SectionNames.CustomFiles, read.Items[5].ID);
             Assert.Equal("buddy", ((AolCleanupGroup)read.Items[SectionNames.Messengers].Items[0]).ProfileName);
+
+            Directory.Delete(Path.Combine(TestEnvironment.AppData, Path.GetDirectoryName(Settings.Default.SetupFilename)), true);
+            Assert.Throws<DirectoryNotFoundException>(delegate { SettingsService.Save(); });
         }
 
         [Fact]

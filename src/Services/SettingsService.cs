@@ -123,6 +123,7 @@ namespace PrivacyGuard.Services
 			}
 			catch
 			{
+				throw;
 			}
 		}
 
@@ -175,8 +176,12 @@ namespace PrivacyGuard.Services
 					if (createFile)
 					{
 						_appliedSettings = null;
-						CreateSetupFile(filename);
+						File.Delete(filename);
 						SettingsService.Read();
+					}
+					else
+					{
+						throw;
 					}
 				}
 
