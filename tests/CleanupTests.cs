@@ -85,6 +85,28 @@ namespace PrivacyGuard.Tests
         }
 
         [Fact]
+        public void ScanThatFailsStillCompletes()
+        {
+            int completed = 0;
+            EventHandler failing = delegate { throw new InvalidOperationException(); };
+            EventHandler onCompleted = delegate { completed++; };
+            CleanupService.ScanStarted += failing;
+            CleanupService.ScanCompleted += onCompleted;
+            try
+            {
+                CleanupService.Scan(false);
+            }
+            finally
+            {
+                CleanupService.ScanStarted -= failing;
+                CleanupService.ScanCompleted -= onCompleted;
+            }
+
+            Assert.Equal(1, completed);
+            Assert.Equal(CleanupStatus.None, CleanupService.CleanupStatus);
+        }
+
+        [Fact]
         public void FolderOfMoreThan500EntriesIsScannedAsOneAndCleanedWhole()
         {
             string folder = Directory.CreateDirectory(Path.Combine(TestEnvironment.Root, "large")).FullName;
@@ -199,6 +221,20 @@ namespace PrivacyGuard.Tests
         }
 
         [Fact]
+        public void CleaningWithoutLicenceShowsTheAlertWhenNoWindowIsActive()
+        {
+            AddFolder(SectionNames.Browsers, MakeFolder("alert"));
+            SettingsService.Apply();
+            CleanupService.Scan(false);
+
+            CleanupService.Clean(true);
+            Thread thread = (Thread)TestEnvironment.GetStatic(typeof(CleanupService), "thread");
+            Assert.False(thread.Join(2000)); // the alert waits for its link
+            CleanupService.Stop();
+            Assert.True(thread.Join(30000));
+        }
+
+        [Fact]
         public void CleaningDeletesWhatTheScanFound()
         {
             string removed = MakeFolder("removed");
@@ -220,6 +256,17 @@ namespace PrivacyGuard.Tests
             Assert.Empty(Directory.GetFileSystemEntries(kept));
             Assert.True(content.Cleaned);
             Assert.Equal(4, content.CleanedCount);
+
+            string subfolders = MakeFolder("subfolders");
+            DirectoryCleanupItem files = new DirectoryCleanupItem();
+            files.PathName = subfolders;
+            files.Remove = false;
+            files.RemoveContent = false;
+            files.Scan();
+            Assert.Equal(3, files.ScannedCount);
+            files.Clean();
+            Assert.Equal(new string[] { Path.Combine(subfolders, "sub") }, Directory.GetFileSystemEntries(subfolders));
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(subfolders, "sub")));
 
             string path = Path.Combine(TestEnvironment.Root, "single.txt");
             File.WriteAllText(path, "x");

@@ -135,7 +135,7 @@ namespace PrivacyGuard.Configuration {
                         subitem.Parent = this;
                         subitem.PathName = directory;
                         subitem.SearchPattern = SearchPattern;
-                        subitem.Remove = true;
+                        subitem.Remove = RemoveContent;
                         if (_items != null)
                         {
                             _items.Add(subitem);
@@ -157,6 +157,7 @@ namespace PrivacyGuard.Configuration {
                     // Notify listeners about this being cleaned.
                     CleanupService.OnCleanItemChanged(this);
 
+                    bool failed = false;
                     try
                     {
                         if (_useFastScan && CleanupHelper.DirectoryExists(_pathName))
@@ -218,6 +219,7 @@ namespace PrivacyGuard.Configuration {
                     }
                     catch
                     {
+                        failed = true;
                     }
 
                     try
@@ -231,7 +233,7 @@ namespace PrivacyGuard.Configuration {
                         }
                         else
                         {
-                            InstanceCleaned = true;
+                            InstanceCleaned = !failed;
                         }
                     }
                     catch

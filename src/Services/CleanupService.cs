@@ -110,7 +110,11 @@ namespace PrivacyGuard.Services {
                     cleanupSettings.Scan();
                     OnScanCompleted();
                 }
+            } catch (ThreadAbortException) {
             } catch {
+                if (cleanupStatus == CleanupStatus.Scan) {
+                    OnScanCompleted();
+                }
             }
         }
 
@@ -145,7 +149,11 @@ namespace PrivacyGuard.Services {
 
                     PrivacyGuard.Common.Services.LicenseService.BuyNow();
                 }
+            } catch (ThreadAbortException) {
             } catch {
+                if (cleanupStatus == CleanupStatus.Clean) {
+                    OnCleanCompleted();
+                }
             }
         }
 

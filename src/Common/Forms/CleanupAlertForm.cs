@@ -96,14 +96,21 @@ namespace PrivacyGuard.Common.Forms
         {
 			System.Windows.Forms.Form parentWindow = Form.ActiveForm;
 
+            if( parentWindow == null )
+            {
+                ShowDialogSync( violations );
+                return;
+            }
             parentWindow.Invoke( new ShowDialogSyncDelegate( ShowDialogSync ), new object[] { violations } );
         }
 
         public static void ShowDialogSync( int violations )
         {
-			CleanupAlertForm alertForm = new CleanupAlertForm();
-			alertForm.Violations = violations;
-			alertForm.ShowDialog();
+			using (CleanupAlertForm alertForm = new CleanupAlertForm())
+			{
+				alertForm.Violations = violations;
+				alertForm.ShowDialog();
+			}
         }
 
         #region Event handlers
