@@ -31,7 +31,7 @@ public sealed class Base32 {
 	}
 
 	public static byte[] FromBase32String(string str) {
-		if (str == null || str.Length == 0) {
+		if (str == null || str.Length < 2) {
             byte[] Base32Bytes = new byte[0];
 			return Base32Bytes;
 		}

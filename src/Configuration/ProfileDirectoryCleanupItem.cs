@@ -53,7 +53,7 @@ namespace PrivacyGuard.Configuration {
         {
             if (_profile == null)
             {
-                return String.Format("{0} (profile)", Description, ((ProfileCleanupGroup)Parent).ProfileName);
+                return String.Format("{0} ({1})", Description, ((ProfileCleanupGroup)Parent).ProfileName);
             }
             return String.Format("{0} ({1})", Description, _profile.Name);
         }

@@ -126,6 +126,7 @@ namespace PrivacyGuard.Services
                 {
                     Thread.Sleep(100);
                 }
+                process.Close();
             }
             catch
             {
@@ -165,6 +166,8 @@ namespace PrivacyGuard.Services
                 );
 
             process.Start();
+            process.WaitForExit();
+            process.Close();
         }
 
         private static string EscapeArgument(object value)
