@@ -21,12 +21,6 @@ namespace PrivacyGuard.Tests
             return File.Exists(path) ? File.ReadAllLines(path) : null;
         }
 
-        private static string[] WaitForTask(string name)
-        {
-            TestEnvironment.WaitFor(delegate { return Task(name) != null; });
-            return Task(name);
-        }
-
         private static string Option(string[] task, string option)
         {
             int index = Array.IndexOf(task, option);
@@ -43,7 +37,7 @@ namespace PrivacyGuard.Tests
             schedule.StartTime = new DateTime(2026, 12, 18, 7, 5, 0);
             SettingsService.Apply();
 
-            string[] task = WaitForTask(Settings.Default.ScheduleName);
+            string[] task = Task(Settings.Default.ScheduleName);
             Assert.Equal(schedule.FilePath + " " + Settings.Default.DefaultSwitch, Option(task, "/tr"));
             Assert.EndsWith(Settings.Default.ExecutableFilename, schedule.FilePath);
             Assert.Equal("WEEKLY", Option(task, "/sc"));
@@ -60,13 +54,13 @@ namespace PrivacyGuard.Tests
         {
             SettingsService.Cached.CleanupSchedule.Enabled = true;
             SettingsService.Apply();
-            WaitForTask(Settings.Default.ScheduleName);
+            Assert.NotNull(Task(Settings.Default.ScheduleName));
 
             SettingsService.Cached.UpdatesSchedule.Enabled = true;
             SettingsService.Apply();
-            string[] updates = WaitForTask(SettingsService.Settings.UpdatesSchedule.TaskName);
+            string[] updates = Task(SettingsService.Settings.UpdatesSchedule.TaskName);
             Assert.Equal("HOURLY", Option(updates, "/sc"));
-            Assert.Equal("DAILY", Option(WaitForTask(Settings.Default.ScheduleName), "/sc"));
+            Assert.Equal("DAILY", Option(Task(Settings.Default.ScheduleName), "/sc"));
         }
 
         [Fact]
@@ -93,11 +87,11 @@ namespace PrivacyGuard.Tests
             updates.StartTime = new DateTime(2026, 12, 18, 23, 59, 0);
             SettingsService.Apply();
 
-            string[] logon = WaitForTask("Clean \"at logon\"");
+            string[] logon = Task("Clean \"at logon\"");
             Assert.Equal("ONLOGON", Option(logon, "/sc"));
             Assert.Null(Option(logon, "/MO"));
             Assert.Null(Option(logon, "/ST"));
-            string[] once = WaitForTask(updates.TaskName);
+            string[] once = Task(updates.TaskName);
             Assert.Null(Option(once, "/MO"));
             Assert.Equal("23:59", Option(once, "/ST"));
         }
