@@ -1,0 +1,4 @@
+namespace PrivacyGuard.Common.Services
+{
+	public delegate void LicenseAppliedEventHandler();
+}
