@@ -19,11 +19,11 @@ namespace PrivacyGuard.Configuration {
             this.Items.Clear();
             foreach (UserProfile profile in profiles)
             {
-                AolLogsCleanupItem bin = new AolLogsCleanupItem();
-                bin.IsDynamic = true;
-                bin.Parent = this;
-                bin.Profile = profile;
-                this.Items.Add(bin);
+                AolLogsCleanupItem item = new AolLogsCleanupItem();
+                item.IsDynamic = true;
+                item.Parent = this;
+                item.Profile = profile;
+                this.Items.Add(item);
             }
         }
         public override UserProfile[] GetProfiles()

@@ -57,12 +57,12 @@ namespace PrivacyGuard.Configuration {
         }
         public void Insert(int index, CleanupHistoryEntry value)
         {
-            CleanupHistoryEntry[] profiles = new CleanupHistoryEntry[list.Length + 1];
+            CleanupHistoryEntry[] array = new CleanupHistoryEntry[list.Length + 1];
 
-            if (index > 0) Array.Copy(list, 0, profiles, 0, index);
-            profiles[index] = value;
-            if (list.Length - index > 0) Array.Copy(list, index, profiles, index + 1, list.Length - index);
-            list = profiles;
+            if (index > 0) Array.Copy(list, 0, array, 0, index);
+            array[index] = value;
+            if (list.Length - index > 0) Array.Copy(list, index, array, index + 1, list.Length - index);
+            list = array;
         }
         public void Remove(CleanupHistoryEntry value)
         {
@@ -74,11 +74,11 @@ namespace PrivacyGuard.Configuration {
         }
         public void RemoveAt(int index)
         {
-            CleanupHistoryEntry[] profiles = new CleanupHistoryEntry[list.Length - 1];
+            CleanupHistoryEntry[] array = new CleanupHistoryEntry[list.Length - 1];
 
-            Array.Copy(list, 0, profiles, 0, index);
-            Array.Copy(list, index + 1, profiles, index, list.Length - index - 1);
-            list = profiles;
+            Array.Copy(list, 0, array, 0, index);
+            Array.Copy(list, index + 1, array, index, list.Length - index - 1);
+            list = array;
         }
         public CleanupHistoryEntry this[int index]
         {

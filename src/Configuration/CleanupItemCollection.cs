@@ -103,12 +103,12 @@ namespace PrivacyGuard.Configuration {
         /// <param name="value"></param>
         public void Insert(int index, ICleanupItem value)
         {
-            ICleanupItem[] profiles = new ICleanupItem[list.Length + 1];
+            ICleanupItem[] array = new ICleanupItem[list.Length + 1];
 
-            if (index > 0) Array.Copy(list, 0, profiles, 0, index);
-            profiles[index] = value;
-            if (list.Length - index > 0) Array.Copy(list, index, profiles, index + 1, list.Length - index);
-            list = profiles;
+            if (index > 0) Array.Copy(list, 0, array, 0, index);
+            array[index] = value;
+            if (list.Length - index > 0) Array.Copy(list, index, array, index + 1, list.Length - index);
+            list = array;
         }
         /// <summary>
         /// Removes an item from the array.
@@ -128,11 +128,11 @@ namespace PrivacyGuard.Configuration {
         /// <param name="index"></param>
         public void RemoveAt(int index)
         {
-            ICleanupItem[] profiles = new ICleanupItem[list.Length - 1];
+            ICleanupItem[] array = new ICleanupItem[list.Length - 1];
 
-            Array.Copy(list, 0, profiles, 0, index);
-            Array.Copy(list, index + 1, profiles, index, list.Length - index - 1);
-            list = profiles;
+            Array.Copy(list, 0, array, 0, index);
+            Array.Copy(list, index + 1, array, index, list.Length - index - 1);
+            list = array;
         }
         /// <summary>
         /// get/sets an item at an index.

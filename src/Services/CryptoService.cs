@@ -16,20 +16,19 @@ namespace PrivacyGuard.Services
         /// <returns>Decrypted string.</returns>
         public static string Decrypt(string stringToDecrypt, string encryptionKey)
         {
-            byte[] key = { 0, 0, 0, 0, 0, 0, 0, 0 };
+            byte[] iv = { 0, 0, 0, 0, 0, 0, 0, 0 };
 
-            byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptionKey.PadRight(8).Substring(0,8));
-            byte[] inputByteArray2 = Base32.FromBase32String(stringToDecrypt);
+            byte[] keyBytes = Encoding.UTF8.GetBytes(encryptionKey.PadRight(8).Substring(0,8));
+            byte[] inputBytes = Base32.FromBase32String(stringToDecrypt);
 
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
 
             MemoryStream ms = new MemoryStream();
-            CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(inputByteArray, key), CryptoStreamMode.Write);
-            cs.Write(inputByteArray2, 0, inputByteArray2.Length);
+            CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(keyBytes, iv), CryptoStreamMode.Write);
+            cs.Write(inputBytes, 0, inputBytes.Length);
             cs.FlushFinalBlock();
 
-            Encoding encoding = Encoding.UTF8;
-            return encoding.GetString(ms.ToArray());
+            return Encoding.UTF8.GetString(ms.ToArray());
         }
 
         /// <summary>
@@ -40,16 +39,16 @@ namespace PrivacyGuard.Services
         /// <returns>Encrypted string.</returns>
         public static string Encrypt(string stringToEncrypt, string encryptionKey)
         {
-            byte[] key = { 0, 0, 0, 0, 0, 0, 0, 0 };
+            byte[] iv = { 0, 0, 0, 0, 0, 0, 0, 0 };
 
-            byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptionKey.PadRight(8).Substring(0,8));
-            byte[] inputByteArray2 = Encoding.UTF8.GetBytes(stringToEncrypt);
+            byte[] keyBytes = Encoding.UTF8.GetBytes(encryptionKey.PadRight(8).Substring(0,8));
+            byte[] inputBytes = Encoding.UTF8.GetBytes(stringToEncrypt);
 
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
             MemoryStream ms = new MemoryStream();
 
-            CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(inputByteArray, key), CryptoStreamMode.Write);
-            cs.Write(inputByteArray2, 0, inputByteArray2.Length);
+            CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(keyBytes, iv), CryptoStreamMode.Write);
+            cs.Write(inputBytes, 0, inputBytes.Length);
             cs.FlushFinalBlock();
 
             return Base32.ToBase32String(ms.ToArray());

@@ -201,8 +201,8 @@ namespace PrivacyGuard.Services
 
 		private static void CreateSetupFile( string filename )
 		{
-			byte[] stock_bytes = PrivacyGuard.Properties.Resources.Setup;
-			if(stock_bytes != null)
+			byte[] stockBytes = PrivacyGuard.Properties.Resources.Setup;
+			if(stockBytes != null)
 			{
 				string directory = Path.GetDirectoryName(filename);
 				if(!Directory.Exists(directory))
@@ -210,13 +210,13 @@ namespace PrivacyGuard.Services
 					Directory.CreateDirectory( directory );
 				}
 			
-				using (FileStream reader = new FileStream( 
+				using (FileStream stream = new FileStream( 
 					filename, System.IO.FileMode.Create, FileAccess.Write))
 				{					
-					BinaryWriter writer = new BinaryWriter(reader);
-					writer.Write(stock_bytes, 0, stock_bytes.Length );
+					BinaryWriter writer = new BinaryWriter(stream);
+					writer.Write(stockBytes, 0, stockBytes.Length );
 					writer.Close();
-					reader.Close();
+					stream.Close();
 				}
 			}
 		}
@@ -293,29 +293,29 @@ namespace PrivacyGuard.Services
 		{
 			try
 			{
-				string volatile_shortFileName = Environment.GetFolderPath(
+				string filename = Environment.GetFolderPath(
 				Environment.SpecialFolder.ApplicationData);
 
-                volatile_shortFileName = Path.Combine(volatile_shortFileName, PrivacyGuard.Properties.Settings.Default.SetupFilename);
+                filename = Path.Combine(filename, PrivacyGuard.Properties.Settings.Default.SetupFilename);
 
-				string read_setup = null;
-				using (StreamReader reader = new StreamReader(volatile_shortFileName))
+				string setup = null;
+				using (StreamReader reader = new StreamReader(filename))
 				{
-					read_setup = reader.ReadToEnd();
+					setup = reader.ReadToEnd();
 					reader.Close();
 				}
 
-				volatile_shortFileName = Environment.GetFolderPath(
+				filename = Environment.GetFolderPath(
 				Environment.SpecialFolder.ApplicationData);
 
-                volatile_shortFileName = Path.Combine(volatile_shortFileName, PrivacyGuard.Properties.Settings.Default.ProfileFilename);
+                filename = Path.Combine(filename, PrivacyGuard.Properties.Settings.Default.ProfileFilename);
 				
-                using (FileStream profile_writer = new FileStream(volatile_shortFileName, System.IO.FileMode.Create, FileAccess.Write))
+                using (FileStream stream = new FileStream(filename, System.IO.FileMode.Create, FileAccess.Write))
 				{
-					StreamWriter serial_writer = new StreamWriter(profile_writer);
-					string encoded = CryptoService.Encrypt(read_setup, String.Empty);
-					serial_writer.Write(encoded);
-					serial_writer.Close();
+					StreamWriter writer = new StreamWriter(stream);
+					string encoded = CryptoService.Encrypt(setup, String.Empty);
+					writer.Write(encoded);
+					writer.Close();
 				}
 			}
 			catch
