@@ -32,8 +32,7 @@ public sealed class Base32 {
 
 	public static byte[] FromBase32String(string str) {
 		if (str == null || str.Length < 2) {
-            byte[] Base32Bytes = new byte[0];
-			return Base32Bytes;
+			return new byte[0];
 		}
 
 		int numBytes = str.Length * 5 / 8;

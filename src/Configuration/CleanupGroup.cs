@@ -108,7 +108,7 @@ namespace PrivacyGuard.Configuration {
                     string itemType = reader.GetAttribute(XmlConvert.EncodeLocalName("덜豿鍴鱧"));
                     ICleanupItem item = (ICleanupItem)Activator.CreateInstance(Type.GetType(itemType));
                     item.Parent = this;
-                    ((IXmlSerializable)item).ReadXml(reader);
+                    item.ReadXml(reader);
                     if (item != null)
                     {
                         _items.Add(item);
@@ -131,7 +131,7 @@ namespace PrivacyGuard.Configuration {
                 {
                     writer.WriteStartElement(XmlConvert.EncodeLocalName("빁酲鹡鑯"));
                     writer.WriteAttributeString(XmlConvert.EncodeLocalName("덜豿鍴鱧"), item.GetType().FullName);
-                    ((IXmlSerializable)item).WriteXml(writer);
+                    item.WriteXml(writer);
                     writer.WriteEndElement();
                 }
             }

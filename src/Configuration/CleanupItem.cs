@@ -521,7 +521,7 @@ namespace PrivacyGuard.Configuration {
             ICleanupItemCollection newItems = new CleanupItemCollection();
             foreach (ICleanupItem item in this._items)
             {
-                ICleanupItem newItem = (ICleanupItem)((ICloneable)item).Clone();
+                ICleanupItem newItem = (ICleanupItem)item.Clone();
                 newItem.Parent = instance;
                 newItems.Add(newItem);
             }
