@@ -68,7 +68,7 @@ namespace PrivacyGuard.Common.Forms
             this.lnkHideAlertDialog.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkHideAlertDialog_LinkClicked);
             // CleanupAlertForm
             this.AutoScaleBaseSize = new System.Drawing.Size(6, 16);
-            this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("((CleanupAlertForm)this).BackgroundImage")));
+            this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
             this.ClientSize = new System.Drawing.Size(394, 300);
             this.ControlBox = false;
             this.Controls.Add(this.lnkHideAlertDialog);
