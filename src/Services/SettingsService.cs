@@ -85,45 +85,38 @@ namespace PrivacyGuard.Services
 
 		public static void Save()
 		{	
-			try
+			if (_appliedSettings != null)
 			{
-				if (_appliedSettings != null)
+				string filename = Environment.GetFolderPath(
+					Environment.SpecialFolder.ApplicationData);
+
+				filename = Path.Combine(filename, 
+					PrivacyGuard.Properties.Settings.Default.SetupFilename);
+
+				using (StreamWriter writer = new StreamWriter(filename))
 				{
-					string filename = Environment.GetFolderPath(
-						Environment.SpecialFolder.ApplicationData);
-
-					filename = Path.Combine(filename, 
-						PrivacyGuard.Properties.Settings.Default.SetupFilename);
-
-					using (StreamWriter writer = new StreamWriter(filename))
+					if (_encryptSettings)
 					{
-						if (_encryptSettings)
-						{
-							MemoryStream stream = new MemoryStream();
-							SettingsService.Serializer.Serialize(stream,
-								_appliedSettings);
+						MemoryStream stream = new MemoryStream();
+						SettingsService.Serializer.Serialize(stream,
+							_appliedSettings);
 
-							string output = Encoding.UTF8.GetString(
-								stream.ToArray());
-							stream.Close();
+						string output = Encoding.UTF8.GetString(
+							stream.ToArray());
+						stream.Close();
 
-							string encoded = CryptoService.Encrypt(output,
-								String.Empty);
+						string encoded = CryptoService.Encrypt(output,
+							String.Empty);
 
-							writer.Write(encoded);
-						}
-						else
-						{
-							SettingsService.Serializer.Serialize(writer,
-								_appliedSettings);
-						}
-						writer.Close();
+						writer.Write(encoded);
 					}
+					else
+					{
+						SettingsService.Serializer.Serialize(writer,
+							_appliedSettings);
+					}
+					writer.Close();
 				}
-			}
-			catch
-			{
-				throw;
 			}
 		}
 
